@@ -2652,5 +2652,174 @@ namespace Projet
             while (true) SLEEP(9999, false);
             // ------------------------------------------------------
         }
+
+        // ------------------------------------------------------
+        //
+        // Members used by the buttons
+        //
+        private CommonLib commonLib = new CommonLib();
+        private bool HasCustomized = false;
+        private bool BAD_OEM7Z = false;
+        private string[] Files_to_Get = new string[300];
+        private bool[] Flags_to_Get = new bool[300];
+        private long[] Sizes_to_Get = new long[300];
+        private string[] Sources_Before_Custo = new string[300];
+        private string[] Sources_After_Custo = new string[300];
+        private string[] Sources_Added_Custo = new string[300];
+        private long Total_to_Download = 0;
+        private int ISO_SIZE = 0;
+
+        public Form1()
+        {
+            InitializeComponent();
+        }
+
+        // ------------------------------------------------------
+        //
+        // LOAD: latest values from the registry
+        //
+        private void Form1_Load(object sender, System.EventArgs e)
+        {
+            Microsoft.Win32.RegistryKey HKLM = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\PELNOTOR\DVD Generator");
+            if (HKLM.GetValue(@"Latest_Output_Directory") != null) output_textbox.Text = Convert.ToString(HKLM.GetValue(@"Latest_Output_Directory"));
+            if (HKLM.GetValue(@"Latest_XP_Source") != null) i386_textbox.Text = Convert.ToString(HKLM.GetValue(@"Latest_XP_Source"));
+            if (HKLM.GetValue(@"Latest_XP_Serial") != null) AKAPassword_textbox.Text = Convert.ToString(HKLM.GetValue(@"Latest_XP_Serial"));
+            Advanced_Checkbox.Checked = Convert.ToString(HKLM.GetValue(@"Advanced")) == "1";
+            nLited_Checkbox.Checked = Convert.ToString(HKLM.GetValue(@"nLited")) == "1";
+            NoSpaceCheck_Checkbox.Checked = Convert.ToString(HKLM.GetValue(@"NoSpaceCheck")) == "1";
+            HKLM.Close();
+        }
+
+        // ------------------------------------------------------
+        //
+        // BROWSE buttons
+        //
+        private void Browse_Output_button_Click(object sender, System.EventArgs e)
+        {
+            FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
+            if (folderBrowserDialog.ShowDialog() == DialogResult.OK) output_textbox.Text = folderBrowserDialog.SelectedPath;
+        }
+
+        private void Browse_I386_button_Click(object sender, System.EventArgs e)
+        {
+            FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
+            if (folderBrowserDialog.ShowDialog() == DialogResult.OK) i386_textbox.Text = folderBrowserDialog.SelectedPath;
+        }
+
+        // ------------------------------------------------------
+        //
+        // QUIT button
+        //
+        private void Quit_Button_Click(object sender, System.EventArgs e)
+        {
+            Environment.Exit(0);
+        }
+
+        // ------------------------------------------------------
+        //
+        // Log file and OuputTextBox
+        //
+        public static void OUTPUT_Message(Form1 form, CommonLib commonLib, string message, bool show)
+        {
+            StreamWriter sw = System.IO.File.AppendText(Environment.GetEnvironmentVariable("temp") + "\\" + Environment.MachineName + "." + commonLib.GHash("LogFile"));
+            sw.WriteLine(message);
+            sw.Close();
+            if (show) form.OuputTextBox.AppendText(message == "~ " ? message : message + "\r\n");
+        }
+
+        // The end of the program
+        public static void OUTPUT_Message(Form1 form, CommonLib commonLib)
+        {
+            OUTPUT_Message(form, commonLib, "* End: " + DateTime.Now, true);
+            Environment.Exit(1);
+        }
+
+        // ------------------------------------------------------
+        //
+        // Get url as folder\name with wget, checked against its .md5 when the server has one
+        //
+        public static void DownloadFile(Form1 form, CommonLib commonLib, string url, string folder, string name)
+        {
+            Process process = new Process();
+            string Command;
+            string Proxy = "";
+            if (commonLib.GHash("UseProxy") == "1")
+            {
+                Proxy = "-e use_proxy=on -e http_proxy=" + commonLib.GHash("Proxy_Server") + ":" + commonLib.GHash("Proxy_Port") + " ";
+                if (commonLib.GHash("Proxy_User") != "null") Proxy += "--proxy-user=\"" + commonLib.GHash("Proxy_User") + "\" --proxy-password=\"" + commonLib.GHash("Proxy_Passwd") + "\" ";
+            }
+            bool good = false;
+            int tryD = 0;
+            while (!good && tryD < 5)
+            {
+                tryD++;
+                string[] suffixes = { "", ".md5" };
+                foreach (string suffix in suffixes)
+                {
+                    process.EnableRaisingEvents = false;
+                    process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden; process.StartInfo.FileName = "cmd.exe";
+                    Command = commonLib.GHash("PPATH") + "cd /d \"" + folder + "\" & \"" + commonLib.GHash("ExeDir") + "\\wget\" -q " + Proxy + "-O \"" + name + suffix + "\" \"" + url + suffix + "\"" + commonLib.GHash("LPATH");
+                    OUTPUT_Message(form, commonLib, "    * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
+                    process.WaitForExit();
+                }
+                FileInfo md5 = new FileInfo(folder + "\\" + name + ".md5");
+                if (md5.Exists && md5.Length > 0)
+                {
+                    Command = commonLib.GHash("PPATH") + "cd /d \"" + folder + "\" & \"" + commonLib.GHash("ExeDir") + "\\md5sum\" -c \"" + name + ".md5\"" + commonLib.GHash("LPATH");
+                    OUTPUT_Message(form, commonLib, "    * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
+                    process.WaitForExit();
+                    good = process.ExitCode == 0;
+                    if (!good) OUTPUT_Message(form, commonLib, "    Bad md5 for [" + name + "]; try again / " + tryD, false);
+                }
+                else
+                {
+                    if (md5.Exists) md5.Delete();
+                    good = System.IO.File.Exists(folder + "\\" + name);
+                }
+                Application.DoEvents();
+            }
+        }
+
+        // ------------------------------------------------------
+        //
+        // Wait for tenths of a second, the window staying live
+        //
+        public static void SLEEP(int tenths, bool busy)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(tenths * 100);
+            while (DateTime.Now < end)
+            {
+                Cursor.Current = busy ? Cursors.WaitCursor : Cursors.Default;
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
+        public static long Power(int x, int n)
+        {
+            long p = 1;
+            for (int i = 0; i < n; i++) p = p * x;
+            return p;
+        }
+
+        // ------------------------------------------------------
+        //
+        // user32.dll
+        //
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern IntPtr GetSystemMenu(IntPtr hWnd, bool bRevert);
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern int GetMenuItemCount(IntPtr hMenu);
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern int RemoveMenu(IntPtr hMenu, int nPosition, int wFlags);
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern int SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int X, int Y, int cx, int cy, int uFlags);
+
+        private static void GeneratorTopMost(IntPtr hWnd)
+        {
+            IntPtr HWND_TOPMOST = new IntPtr(-1);
+            int SWP_NOSIZE = 0x0001, SWP_NOMOVE = 0x0002;
+            SetWindowPos(hWnd, HWND_TOPMOST, 0, 0, 0, 0, SWP_NOMOVE | SWP_NOSIZE);
+        }
     }
 }
