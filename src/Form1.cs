@@ -212,7 +212,7 @@ namespace Projet
 
             commonLib.SHash("CurDir", System.IO.Directory.GetCurrentDirectory());
             commonLib.SHash("ExeDir", System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase));
-            commonLib.SHash("ExeDir", Regex.Replace(commonLib.GHash("ExeDir"), "^file:\\\\", ""));
+            commonLib.SHash("ExeDir", Regex.Replace(commonLib.GHash("ExeDir"), "^file:\\\\?", ""));
             OUTPUT_Message(this, commonLib, "", false);
             OUTPUT_Message(this, commonLib, "* Current Directory: [" + commonLib.GHash("CurDir") + "]", false);
             OUTPUT_Message(this, commonLib, "* Exe Directory: [" + commonLib.GHash("ExeDir") + "]", false);
@@ -947,7 +947,7 @@ namespace Projet
             FileInfo[] sp = di.GetFiles("SP*.cab");
             foreach (FileInfo f in sp)
             {
-                xflavor = (string)f.ToString();
+                xflavor = (string)f.Name;
                 xflavor = xflavor.ToLower();
                 xflavor = Regex.Replace(xflavor, "^sp", "");
                 xflavor = Regex.Replace(xflavor, "\\.cab", "");
@@ -1494,8 +1494,8 @@ namespace Projet
                 foundSubDirs = SearchInDir.GetDirectories("*");
                 foundFiles = SearchInDir.GetFiles("*");
                 int j = 0;
-                foreach (DirectoryInfo f in foundSubDirs) Sources_Before_Custo[j++] = f.ToString();
-                foreach (FileInfo f in foundFiles) Sources_Before_Custo[j++] = f.ToString();
+                foreach (DirectoryInfo f in foundSubDirs) Sources_Before_Custo[j++] = f.Name;
+                foreach (FileInfo f in foundFiles) Sources_Before_Custo[j++] = f.Name;
                 for (int k = 0; k < j; k++) OUTPUT_Message(this, commonLib, "      [" + Sources_Before_Custo[k] + "]", false);
 
 
@@ -1985,10 +1985,10 @@ namespace Projet
                     foundSubDirs = SearchInDir.GetDirectories("*");
                     foreach (DirectoryInfo f in foundSubDirs)
                     {
-                        if (System.IO.File.Exists(commonLib.GHash("OUTDIR") + "\\tmp\\i386\\" + f + "\\TXTSETUP.SIF"))
+                        if (System.IO.File.Exists(commonLib.GHash("OUTDIR") + "\\tmp\\i386\\" + f.Name + "\\TXTSETUP.SIF"))
                         {
                             string ProductTypeBis = "";
-                            StreamReader filePointer = new StreamReader(commonLib.GHash("OUTDIR") + "\\tmp\\i386\\" + f + "\\TXTSETUP.SIF");
+                            StreamReader filePointer = new StreamReader(commonLib.GHash("OUTDIR") + "\\tmp\\i386\\" + f.Name + "\\TXTSETUP.SIF");
                             string readingLine = "";
                             bool check = true;
                             while (check == true)
@@ -2028,7 +2028,7 @@ namespace Projet
                                     OUTPUT_Message(this, commonLib, "        * Got it! move everything down", false);
                                     process.EnableRaisingEvents = false;
                                     process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden; process.StartInfo.FileName = "cmd.exe";
-                                    Command = "xcopy \"" + commonLib.GHash("OUTDIR") + "\\tmp\\i386\\" + f + "\\*\" \""
+                                    Command = "xcopy \"" + commonLib.GHash("OUTDIR") + "\\tmp\\i386\\" + f.Name + "\\*\" \""
                                     + commonLib.GHash("OUTDIR") + "\\i386\\.\" /y";
                                     OUTPUT_Message(this, commonLib, "          * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
                                     SLEEP(25, true);
@@ -2320,7 +2320,7 @@ namespace Projet
             foreach (DirectoryInfo f in foundSubDirs2)
             {
                 process.StartInfo.FileName = commonLib.GHash("ExeDir") + "\\mv.exe";
-                Command = commonLib.GHash("OUTDIR") + "\\i386\\" + f + " \"" + commonLib.GHash("OUTDIR") + "\\$win_nt$.~ls\\i386\\.\"";
+                Command = "\"" + commonLib.GHash("OUTDIR") + "\\i386\\" + f.Name + "\" \"" + commonLib.GHash("OUTDIR") + "\\$win_nt$.~ls\\i386\\.\"";
                 OUTPUT_Message(this, commonLib, "    * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
                 process.WaitForExit();
                 Application.DoEvents();
@@ -2329,7 +2329,7 @@ namespace Projet
             foreach (FileInfo f in foundFiles2)
             {
                 process.StartInfo.FileName = commonLib.GHash("ExeDir") + "\\mv.exe";
-                Command = commonLib.GHash("OUTDIR") + "\\i386\\" + f + " \"" + commonLib.GHash("OUTDIR") + "\\$win_nt$.~ls\\i386\\.\"";
+                Command = "\"" + commonLib.GHash("OUTDIR") + "\\i386\\" + f.Name + "\" \"" + commonLib.GHash("OUTDIR") + "\\$win_nt$.~ls\\i386\\.\"";
                 OUTPUT_Message(this, commonLib, "    * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
                 process.WaitForExit();
                 Application.DoEvents();
@@ -2344,14 +2344,14 @@ namespace Projet
 
                 foreach (DirectoryInfo f in foundSubDirs3)
                 {
-                    string f3 = f.ToString().ToLower();
+                    string f3 = f.Name.ToLower();
                     if (f3 == "asms" || f3 == "compdata" || f3 == "lang" || f3 == "system32")
                     {
-                        if (!System.IO.Directory.Exists(commonLib.GHash("OUTDIR") + "\\$win_nt$.~ls\\i386\\" + f)) System.IO.Directory.CreateDirectory(commonLib.GHash("OUTDIR") + "\\$win_nt$.~ls\\i386\\" + f);
+                        if (!System.IO.Directory.Exists(commonLib.GHash("OUTDIR") + "\\$win_nt$.~ls\\i386\\" + f.Name)) System.IO.Directory.CreateDirectory(commonLib.GHash("OUTDIR") + "\\$win_nt$.~ls\\i386\\" + f.Name);
                         process.EnableRaisingEvents = false;
                         process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden; process.StartInfo.FileName = "cmd.exe";
-                        Command = "xcopy \"" + commonLib.GHash("OUTDIR") + "\\i386\\" + f + "\\*\" \"" + commonLib.GHash("OUTDIR") +
-                        "\\$win_nt$.~ls\\i386\\" + f + "\\.\" /e /y";
+                        Command = "xcopy \"" + commonLib.GHash("OUTDIR") + "\\i386\\" + f.Name + "\\*\" \"" + commonLib.GHash("OUTDIR") +
+                        "\\$win_nt$.~ls\\i386\\" + f.Name + "\\.\" /e /y";
                         OUTPUT_Message(this, commonLib, "    * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
                         SLEEP(25, true);
                         bool proko3 = false;
@@ -2521,7 +2521,7 @@ namespace Projet
                 if (HasCustomized)
                 {
                     for (int j = 0; j < 300; j++)
-                        if (mvBis && Sources_Added_Custo[j] != "" && Sources_Added_Custo[j].ToLower() == fd.ToString().ToLower()) mvBis = false;
+                        if (mvBis && Sources_Added_Custo[j] != "" && Sources_Added_Custo[j].ToLower() == fd.Name.ToLower()) mvBis = false;
                 }
 
                 if (mvBis)
@@ -2529,7 +2529,7 @@ namespace Projet
                     OUTPUT_Message(this, commonLib, "  * Move [" + fd + "]", false);
                     process.EnableRaisingEvents = false;
                     process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden; process.StartInfo.FileName = commonLib.GHash("ExeDir") + "\\mv.exe";
-                    string Command1 = "\"" + commonLib.GHash("OUTDIR") + "\\" + fd + "\" \"" + commonLib.GHash("OUTDIR") + ".tmp\\.\"";
+                    string Command1 = "\"" + commonLib.GHash("OUTDIR") + "\\" + fd.Name + "\" \"" + commonLib.GHash("OUTDIR") + ".tmp\\.\"";
                     OUTPUT_Message(this, commonLib, "    [" + Command1 + "]", false);
                     process.StartInfo.Arguments = Command1; process.Start();
                     process.WaitForExit();
@@ -2539,7 +2539,7 @@ namespace Projet
 
             foreach (FileInfo fd2 in foundFiles1X)
             {
-                string fd = fd2.ToString();
+                string fd = fd2.Name;
 
                 bool mvBis = true;
                 for (int j = 0; j < 300; j++)
@@ -2608,9 +2608,9 @@ namespace Projet
 
                 foreach (FileInfo f in foundFiles1)
                 {
-                    string f1 = f.ToString();
+                    string f1 = f.Name;
 
-                    if (f1.ToLower() != "dvd.iso") System.IO.File.Delete(commonLib.GHash("OUTDIR") + "\\" + f);
+                    if (f1.ToLower() != "dvd.iso") System.IO.File.Delete(commonLib.GHash("OUTDIR") + "\\" + f.Name);
                 }
             }
             else OUTPUT_Message(this, commonLib, "* No cleansing of downloaded sources.", false);
