@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using Projet;
@@ -8,26 +10,39 @@ using Xunit;
 
 namespace Projet.Tests
 {
-    // Form1 as Program creates it, on a background STA thread of its own.
+    // Form1 as Program creates it, shown on the one background STA thread of the tests' windows:
+    // a Run parked in its SLEEP loop keeps the windows of the next tests live.
     public class Running
     {
         public readonly Form1 Form;
+        static Control ui;
 
-        public Running()
+        static Running()
         {
-            var shown = new ManualResetEvent(false);
-            Form1 form = null;
+            var ready = new ManualResetEvent(false);
+            Control control = null;
             var thread = new Thread(() =>
             {
-                form = new Form1();
-                form.Shown += (s, e) => shown.Set();
-                Application.Run(form);
+                control = new Control();
+                control.Handle.ToString();
+                ready.Set();
+                Application.Run();
             });
             thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            Assert.True(shown.WaitOne(30000), "Form1 did not show");
-            Form = form;
+            ready.WaitOne();
+            ui = control;
+        }
+
+        public Running()
+        {
+            Form = (Form1)ui.Invoke(new Func<Form1>(() =>
+            {
+                var form = new Form1();
+                form.Show();
+                return form;
+            }));
         }
 
         public T Get<T>(string name) where T : Control
@@ -53,6 +68,47 @@ namespace Projet.Tests
             {
                 Assert.True(DateTime.Now < end, "timed out waiting for " + what);
                 Thread.Sleep(200);
+            }
+        }
+
+        // Fills the main window as a user would, then clicks Run.
+        public void Run(string output, string i386, Action more = null)
+        {
+            On(() =>
+            {
+                Get<TextBox>("output_textbox").Text = output;
+                Get<TextBox>("i386_textbox").Text = i386;
+                if (more != null) more();
+                return 0;
+            });
+            Click("Run_Button");
+        }
+
+        public string Output()
+        {
+            return On(() => Get<TextBox>("OuputTextBox").Text);
+        }
+
+        public static string Temp = Environment.GetEnvironmentVariable("temp");
+        public static string Server = Path.Combine(Temp, "server");
+        public static string Log = Path.Combine(Temp, Environment.MachineName + ".DVD_Generator.log");
+
+        public static string NewFolder()
+        {
+            string folder = Path.Combine(Temp, Guid.NewGuid().ToString("N").Substring(0, 8));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        // What a program prints, run in folder.
+        public static string Tool(string folder, string program, string arguments)
+        {
+            var start = new ProcessStartInfo(program, arguments) { WorkingDirectory = folder, UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process process = Process.Start(start))
+            {
+                string text = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return text;
             }
         }
     }

@@ -51,12 +51,18 @@ namespace Projet.Tests
             Assert.Equal(Environment.GetFolderPath(Environment.SpecialFolder.Personal), run.On(() => run.Get<TextBox>("i386_textbox").Text));
         }
 
-        // Quit ends the process, so the program runs as a child under an X server of its own.
+        // Quit ends the process, so the program runs as a child under an X server of its own; Run is
+        // clicked first, and parks in its SLEEP loop as the output folder is missing.
         [Fact]
-        public void QuitEndsTheProgram()
+        public void QuitEndsTheProgramWhileRunWaits()
         {
-            var child = Process.Start(new ProcessStartInfo("timeout", "60 xvfb-run -a bash -c \"mono DVD_Generator.exe & P=\\$!; "
-                + "W=\\$(xdotool search --sync --limit 1 --name '^DVD Generator\\$'); sleep 2; xdotool mousemove --window \\$W 610 492 click 1; wait \\$P\"")
+            RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\PELNOTOR\DVD Generator");
+            key.SetValue("Latest_Output_Directory", Path.Combine(Running.Temp, "missing"));
+            key.Close();
+            var child = Process.Start(new ProcessStartInfo("timeout", "120 xvfb-run -a bash -c \"mono DVD_Generator.exe & P=\\$!; "
+                + "W=\\$(xdotool search --sync --limit 1 --name '^DVD Generator\\$'); sleep 2; xdotool mousemove --window \\$W 510 492 click 1; "
+                + "until grep -q 'output directory could not be found' '" + Running.Log + "'; do sleep 1; done; "
+                + "xdotool mousemove --window \\$W 610 492 click 1; wait \\$P\"")
             {
                 WorkingDirectory = Path.GetDirectoryName(typeof(Form1).Assembly.Location),
                 UseShellExecute = false
