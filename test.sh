@@ -17,6 +17,7 @@ export http_proxy=http://127.0.0.1:$(cat $temp/port)
 cd $out
 # The runner can hang on its way out while a Run is parked in its SLEEP loop: it is ended once it has
 # printed its summary.
+: > $temp/xunit.out
 setsid xvfb-run -a -s "-screen 0 1024x768x24" mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
     DVD_Generator.Tests.dll -noshadow -noappdomain "$@" > $temp/xunit.out 2>&1 &
 runner=$!

@@ -2708,6 +2708,126 @@ namespace Projet
 
         // ------------------------------------------------------
         //
+        // ADVANCED USER buttons
+        //
+        private void AKA_Add_Remove_Apps_button_Click(object sender, System.EventArgs e)
+        {
+            Form appsForm = new Form();
+            appsForm.Text = "Select apps to download";
+            appsForm.ClientSize = new Size(400, 330);
+            CheckedListBox appsList = new CheckedListBox();
+            appsList.Location = new Point(10, 10);
+            appsList.Size = new Size(380, 270);
+            appsList.CheckOnClick = true;
+            for (int j = 0; j < 300 && Files_to_Get[j] != ""; j++) appsList.Items.Add(Files_to_Get[j] + " (" + (Sizes_to_Get[j] / 1024).ToString("#,0") + " Ko)", Flags_to_Get[j]);
+            Button okButton = new Button();
+            okButton.Text = "OK";
+            okButton.Location = new Point(310, 295);
+            okButton.DialogResult = DialogResult.OK;
+            appsForm.Controls.Add(appsList);
+            appsForm.Controls.Add(okButton);
+            appsForm.AcceptButton = okButton;
+            if (appsForm.ShowDialog(this) == DialogResult.OK)
+                for (int j = 0; j < appsList.Items.Count; j++) Flags_to_Get[j] = appsList.GetItemChecked(j);
+        }
+
+        private void AKA_Edit_Apps_Ini_button_Click(object sender, System.EventArgs e)
+        {
+            Process.Start("notepad.exe", "\"" + commonLib.GHash("OUTDIR") + "\\$OEM$\\Apps.ini\"");
+        }
+
+        private void AKA_Edit_First_Logon_Ini_File_button_Click(object sender, System.EventArgs e)
+        {
+            Process.Start("notepad.exe", "\"" + commonLib.GHash("OUTDIR") + "\\$OEM$\\FirstLogon.ini\"");
+        }
+
+        private void AKA_Edit_Second_Ini_File_button_Click(object sender, System.EventArgs e)
+        {
+            Process.Start("notepad.exe", "\"" + commonLib.GHash("OUTDIR") + "\\$OEM$\\Second.ini\"");
+        }
+
+        private void AKA_Edit_winnt_sif_script_button_Click(object sender, System.EventArgs e)
+        {
+            Process.Start("notepad.exe", "\"" + commonLib.GHash("OUTDIR") + "\\winnt.sif\"");
+        }
+
+        private void AKA_Add_Remove_Drivers_button_Click(object sender, System.EventArgs e)
+        {
+            Process.Start("explorer.exe", "\"" + commonLib.GHash("OUTDIR") + "\\$OEM$\\$1\\Drivers\"");
+        }
+
+        // ------------------------------------------------------
+        //
+        // GENERATE THE ISO button
+        //
+        private void Run_Button2_Click(object sender, System.EventArgs e)
+        {
+            Process process = new Process();
+            string Command;
+            OUTPUT_Message(this, commonLib, "", false);
+            OUTPUT_Message(this, commonLib, "* Compressing [" + commonLib.GHash("OUTDIR") + "\\$OEM$] back into oem.7z", true);
+            process.EnableRaisingEvents = false;
+            process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden; process.StartInfo.FileName = "cmd.exe";
+            Command = commonLib.GHash("PPATH") + "cd /d \"" + commonLib.GHash("OUTDIR") + "\" & \"" + commonLib.GHash("ExeDir") + "\\7zG\" a -r -y oem.7z $OEM$";
+            OUTPUT_Message(this, commonLib, "    * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
+            SLEEP(25, true);
+
+            bool fin = false;
+            int th = 0;
+            while (fin == false)
+            {
+                Process[] fg = Process.GetProcessesByName("7zG");
+                if (fg.Length > 0)
+                {
+                    SLEEP(10, true);
+                    if ((th = th + 1) == 1800) fin = true;
+                }
+                else fin = true;
+            }
+
+            OUTPUT_Message(this, commonLib, "    * Stating [" + commonLib.GHash("OUTDIR") + "] files and folders after user's custo", false);
+            DirectoryInfo SearchInDir = new DirectoryInfo(commonLib.GHash("OUTDIR"));
+            int j = 0;
+            foreach (DirectoryInfo f in SearchInDir.GetDirectories("*")) Sources_After_Custo[j++] = f.Name;
+            foreach (FileInfo f in SearchInDir.GetFiles("*")) Sources_After_Custo[j++] = f.Name;
+            int k = 0;
+            for (int i = 0; i < j; i++)
+                if (Array.IndexOf(Sources_Before_Custo, Sources_After_Custo[i]) < 0)
+                {
+                    Sources_Added_Custo[k++] = Sources_After_Custo[i];
+                    OUTPUT_Message(this, commonLib, "      Added: [" + Sources_After_Custo[i] + "]", false);
+                }
+
+            HasCustomized = true;
+            Run_Button_Click(sender, e);
+        }
+
+        // ------------------------------------------------------
+        //
+        // BURN button
+        //
+        private void Burn_Ato_button_Click(object sender, System.EventArgs e)
+        {
+            string drive = "";
+            foreach (DriveInfo d in DriveInfo.GetDrives()) if (drive == "" && d.DriveType == DriveType.CDRom) drive = d.Name;
+            if (drive == "")
+            {
+                OUTPUT_Message(this, commonLib, "* No CD/DVD drive found to burn [" + commonLib.GHash("OUTDIR") + "\\DVD.iso]", true);
+                return;
+            }
+            OUTPUT_Message(this, commonLib, "* Burning [" + commonLib.GHash("OUTDIR") + "\\DVD.iso] on [" + drive + "]", true);
+            Process process = new Process();
+            process.EnableRaisingEvents = false;
+            process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden; process.StartInfo.FileName = "cmd.exe";
+            string Command = commonLib.GHash("PPATH") + "\"" + commonLib.GHash("ExeDir") + "\\dvdburn\" \"" + drive.TrimEnd('\\') + "\" \"" + commonLib.GHash("OUTDIR") + "\\DVD.iso\"" + commonLib.GHash("LPATH");
+            OUTPUT_Message(this, commonLib, "  * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
+            process.WaitForExit();
+            if (process.ExitCode == 0) OUTPUT_Message(this, commonLib, "  * DVD.iso has been burnt.", true);
+            else OUTPUT_Message(this, commonLib, "  * dvdburn failed [" + process.ExitCode + "]", true);
+        }
+
+        // ------------------------------------------------------
+        //
         // QUIT button
         //
         private void Quit_Button_Click(object sender, System.EventArgs e)

@@ -35,6 +35,9 @@ namespace Projet.Tests
             Assert.StartsWith("XP-PRO-EN", File.ReadAllText(Path.Combine(output, "check", "flavor")));
             Assert.StartsWith("SERIAL-12345", File.ReadAllText(Path.Combine(output, "check", "serial.txt")));
             Assert.True(File.Exists(Path.Combine(output + ".tmp", "stray.txt")));
+
+            run.Click("Burn_Ato_button");
+            Running.WaitFor(() => run.Output().Contains("No CD/DVD drive found"), 30, "Burn's answer");
         }
 
         [Theory]

@@ -71,13 +71,14 @@ namespace Projet.Tests
             }
         }
 
-        // Fills the main window as a user would, then clicks Run.
+        // Fills the main window as a user would, options unticked unless more ticks them, then clicks Run.
         public void Run(string output, string i386, Action more = null)
         {
             On(() =>
             {
                 Get<TextBox>("output_textbox").Text = output;
                 Get<TextBox>("i386_textbox").Text = i386;
+                foreach (string option in new[] { "KeepSources_Checkbox", "nLited_Checkbox", "Advanced_Checkbox", "NoSpaceCheck_Checkbox" }) Get<CheckBox>(option).Checked = false;
                 if (more != null) more();
                 return 0;
             });
