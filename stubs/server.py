@@ -32,8 +32,9 @@ class Handler(http.server.SimpleHTTPRequestHandler):
 
 
 if __name__ == '__main__':
+    port_file = os.path.abspath(sys.argv[2])
     os.chdir(sys.argv[1])
     server = http.server.ThreadingHTTPServer(('127.0.0.1', 0), Handler)
-    with open(sys.argv[2], 'w') as f:
+    with open(port_file, 'w') as f:
         f.write(str(server.server_address[1]))
     server.serve_forever()
