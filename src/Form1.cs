@@ -2764,7 +2764,7 @@ namespace Projet
         {
             Process process = new Process();
             string Command;
-            OUTPUT_Message(this, commonLib, "", false);
+            OUTPUT_Message(this, commonLib, "", true);
             OUTPUT_Message(this, commonLib, "* Compressing [" + commonLib.GHash("OUTDIR") + "\\$OEM$] back into oem.7z", true);
             process.EnableRaisingEvents = false;
             process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden; process.StartInfo.FileName = "cmd.exe";
