@@ -274,6 +274,7 @@ namespace Projet
                             OUTPUT_Message(this, commonLib, Msg, false);
                             OuputTextBox.Text = Msg;
                             ClickOn_label.Visible = true; ClickOn_label.Enabled = true;
+                            Quit_Button.Enabled = true;
                             return;
                         }
                         Application.DoEvents();
@@ -2648,6 +2649,7 @@ namespace Projet
             
             Monitor_button.Enabled= true;
             Monitor_button.Visible = true;
+            Quit_Button.Enabled = true;
 
             while (true) SLEEP(9999, false);
             // ------------------------------------------------------

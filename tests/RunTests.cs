@@ -21,6 +21,7 @@ namespace Projet.Tests
             var run = new Running();
             run.Run(output, Sample, () => run.Get<TextBox>("AKAPassword_textbox").Text = "SERIAL-12345");
             Running.WaitFor(() => run.Output().Contains("ALL DONE"), 1200, "ALL DONE");
+            Running.WaitFor(() => run.On(() => run.Get<Button>("Quit_Button").Enabled), 30, "Quit enabled");
 
             string iso = Running.Tool(output, "/usr/bin/7z", "l DVD.iso");
             Assert.Contains("c.7z", iso);
