@@ -1344,7 +1344,7 @@ namespace Projet
 
                         bool decimalPoint = false;
                         Match foundDP;
-                        foundDP = Regex.Match(szString, ".");
+                        foundDP = Regex.Match(szString, "\\.");
                         if (foundDP.Success)
                         {
                             decimalPoint = true;
@@ -1358,6 +1358,7 @@ namespace Projet
                             sizeNumerique = sizeNumerique + Power(10, nbChars) * (p - 48);
                         }
                         sizeNumerique = sizeNumerique * KoMo;
+                        if (decimalPoint) sizeNumerique = sizeNumerique / 10;
 
 
                         s0 = Regex.Replace(s0, "^.*a href=\"", "");
