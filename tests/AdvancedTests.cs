@@ -50,13 +50,15 @@ namespace Projet.Tests
             run.Click("AKA_Add_Remove_Apps_button");
             Form apps = null;
             Running.WaitFor(() => (apps = run.On(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Select apps to download"))) != null, 30, "the apps dialog");
-            run.On(() =>
+            string[] items = run.On(() =>
             {
                 CheckedListBox list = apps.Controls.OfType<CheckedListBox>().First();
                 for (int i = 0; i < list.Items.Count; i++) if (list.Items[i].ToString().StartsWith("sources_drivers.7z ")) list.SetItemChecked(i, false);
                 ((Button)apps.AcceptButton).PerformClick();
-                return 0;
+                return list.Items.Cast<object>().Select(i => i.ToString()).ToArray();
             });
+            Running.WaitFor(() => run.On(() => !Application.OpenForms.Cast<Form>().Contains(apps)), 30, "the apps dialog to close");
+            Assert.Contains("sources_large.7z (1,536 Ko)", items);
             File.AppendAllText(Path.Combine(output, "$OEM$", "Apps.ini"), "[Custom]\n");
             File.WriteAllText(Path.Combine(output, "mine.txt"), "mine");
             run.Click("Run_Button2");
