@@ -1606,6 +1606,7 @@ namespace Projet
                 Command = "rd /S/Q \"" + commonLib.GHash("OUTDIR") + "\\tmp\"";
                 OUTPUT_Message(this, commonLib, "    * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
                 process.WaitForExit();
+                System.IO.Directory.CreateDirectory(commonLib.GHash("OUTDIR") + "\\tmp");
             }
             else
             {

@@ -18,6 +18,7 @@ namespace Projet.Tests
         {
             string output = Running.NewFolder();
             File.WriteAllText(Path.Combine(output, "stray.txt"), "stray");
+            Directory.CreateDirectory(Path.Combine(output, "tmp"));
             var run = new Running();
             run.Run(output, Sample, () => run.Get<TextBox>("AKAPassword_textbox").Text = "SERIAL-12345");
             Running.WaitFor(() => run.Output().Contains("ALL DONE"), 1200, "ALL DONE");
