@@ -240,7 +240,7 @@ namespace Projet
                         Command = commonLib.GHash("PPATH") + "cd /d \"" + commonLib.GHash("CurDir") + "\" & .\\" + PGM + " -version > \"%temp%\\output.log\"";
                         OUTPUT_Message(this, commonLib, "  * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
                         process.WaitForExit();
-                        Command = commonLib.GHash("PPATH") + "cd /d \"" + commonLib.GHash("CurDir") + "\" & .\\" + PGM + " --version > \"%temp%\\output.log\"";
+                        Command = commonLib.GHash("PPATH") + "cd /d \"" + commonLib.GHash("CurDir") + "\" & .\\" + PGM + " --version >> \"%temp%\\output.log\"";
                         OUTPUT_Message(this, commonLib, "  * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
                         process.WaitForExit();
 

@@ -48,6 +48,7 @@ namespace Projet.Tests
         [InlineData("incomplete i386", "The Windows i386 directory you entered seems incomplete")]
         [InlineData("another Windows", "Your Windows is not an XP flavor")]
         [InlineData("no prerequisite", "mkisofs could not be found on your system")]
+        [InlineData("tools answering -version only", "The output directory could not be found")]
         [InlineData("no server", "Couldn't download a test file")]
         public void RunStopsWithItsMessage(string fault, string message)
         {
@@ -59,6 +60,15 @@ namespace Projet.Tests
             if (fault == "no i386 folder") i386 += "/missing";
             if (fault == "another Windows") File.WriteAllText(Path.Combine(i386, "TXTSETUP.SIF"), "[Strings]\nwks_id = \"Windows 2000 Professional CD\"\n");
             if (fault == "no prerequisite") Directory.SetCurrentDirectory(Running.NewFolder());
+            if (fault == "tools answering -version only")
+            {
+                string tools = Running.NewFolder();
+                foreach (string tool in new[] { "mkisofs", "wget", "md5sum", "dvdburn", "mv" })
+                    File.WriteAllText(Path.Combine(tools, tool), "#!/bin/sh\n[ \"$1\" = -version ] && echo " + tool + "\n");
+                Running.Tool(tools, "/bin/chmod", "+x mkisofs wget md5sum dvdburn mv");
+                Directory.SetCurrentDirectory(tools);
+                output += "/missing";
+            }
             if (fault == "no server") WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:1");
             try
             {
