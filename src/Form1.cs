@@ -2324,7 +2324,7 @@ namespace Projet
             {
                 process.StartInfo.FileName = commonLib.GHash("ExeDir") + "\\mv.exe";
                 Command = "\"" + commonLib.GHash("OUTDIR") + "\\i386\\" + f.Name + "\" \"" + commonLib.GHash("OUTDIR") + "\\$win_nt$.~ls\\i386\\.\"";
-                OUTPUT_Message(this, commonLib, "    * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
+                OUTPUT_Message(this, commonLib, "    * [" + Command + "]", false); process.StartInfo.Arguments = Command; process.Start();
                 process.WaitForExit();
                 Application.DoEvents();
             }
@@ -2333,7 +2333,7 @@ namespace Projet
             {
                 process.StartInfo.FileName = commonLib.GHash("ExeDir") + "\\mv.exe";
                 Command = "\"" + commonLib.GHash("OUTDIR") + "\\i386\\" + f.Name + "\" \"" + commonLib.GHash("OUTDIR") + "\\$win_nt$.~ls\\i386\\.\"";
-                OUTPUT_Message(this, commonLib, "    * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
+                OUTPUT_Message(this, commonLib, "    * [" + Command + "]", false); process.StartInfo.Arguments = Command; process.Start();
                 process.WaitForExit();
                 Application.DoEvents();
             }
