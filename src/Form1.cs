@@ -387,7 +387,7 @@ namespace Projet
                             if (oem7zOrSif == "oem.7z")
                             {
                                 OUTPUT_Message(this, commonLib, "* Old " + oem7zOrSif + "... checking integrity", false);
-                                if (System.IO.File.Exists(Environment.GetEnvironmentVariable("temp") + "\\out\"")) System.IO.File.Delete(Environment.GetEnvironmentVariable("temp") + "\\out\"");
+                                if (System.IO.File.Exists(Environment.GetEnvironmentVariable("temp") + "\\out")) System.IO.File.Delete(Environment.GetEnvironmentVariable("temp") + "\\out");
                                 process.EnableRaisingEvents = false;
                                 process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden; process.StartInfo.FileName = "cmd.exe";
                                 Command = commonLib.GHash("PPATH") + "cd /d \"" + commonLib.GHash("OUTDIR") + "\" & \""
@@ -416,7 +416,7 @@ namespace Projet
                                     }
                                 }
                                 checkResult.Close();
-                                if (System.IO.File.Exists(Environment.GetEnvironmentVariable("temp") + "\\out\"")) System.IO.File.Delete(Environment.GetEnvironmentVariable("temp") + "\\out\"");
+                                if (System.IO.File.Exists(Environment.GetEnvironmentVariable("temp") + "\\out")) System.IO.File.Delete(Environment.GetEnvironmentVariable("temp") + "\\out");
                             }
 
                             if (!BAD_OEM7Z)
@@ -435,7 +435,7 @@ namespace Projet
                         if (BAD_OEM7Z)
                         {
                             OUTPUT_Message(this, commonLib, "  Bad oem.7z; old $OEM$ rep... strange. Deleting oem.7z", false);
-                            System.IO.File.Delete(commonLib.GHash("OUTDIR") + "oem.7z");
+                            System.IO.File.Delete(commonLib.GHash("OUTDIR") + "\\oem.7z");
                         }
                         else System.Windows.Forms.MessageBox.Show("You have checked the Advanced User checkbox. There seems to be a preexisting "
                             + commonLib.GHash("OUTDIR") + "\\$OEM$\\ directory, so we won't download oem.7z again, because it would overwrite the $OEM$ directory when being uncompressed, and you might have spent time customizing it in a previous use of the Generator.\n\n"
@@ -2382,7 +2382,7 @@ namespace Projet
             sw.WriteLine("Timeout=5");
             sw.WriteLine("Default=C:\\$WIN_NT$.~BT\\BOOTSECT.DAT");
             sw.WriteLine("[Operating Systems]");
-            sw.WriteLine("C:\\$WIN_NT$.~BT\\BOOTSECT.DAT=\"Microsoft Windows " + WindowsFlavor1 + " " + lflavor + " Setup");
+            sw.WriteLine("C:\\$WIN_NT$.~BT\\BOOTSECT.DAT=\"Microsoft Windows " + WindowsFlavor1 + " " + lflavor + " Setup\"");
             sw.Close();
 
             OUTPUT_Message(this, commonLib, "  * Adding hpt3xx.sy_ from ~ls to ~bt (buggy)", false);
