@@ -936,9 +936,9 @@ namespace Projet
             string xflavor;
             string sflavor;
             string lflavor;
-            string serial;
+            string lang;
             Match found;
-            serial = "";
+            lang = "";
             txtsetupSif_size = 0;
             WindowsFlavor1 = "";
             xflavor = "";
@@ -1031,12 +1031,12 @@ namespace Projet
                                 if (mfc42loc.Success)
                                 {
                                     OUTPUT_Message(this, commonLib, "     [" + readingLine + "]", false);
-                                    serial = readingLine;
-                                    serial = Regex.Replace(serial, "^mfc42", "");
-                                    serial = Regex.Replace(serial, "\\.dll\\s*\\=.*$", "");
-                                    OUTPUT_Message(this, commonLib, "     [" + serial + "]", false);
-                                    if (serial.Length != 2 && serial.Length != 3) serial = "";
-                                    OUTPUT_Message(this, commonLib, "  * Lang = [" + serial + "]", false);
+                                    lang = readingLine;
+                                    lang = Regex.Replace(lang, "^mfc42", "");
+                                    lang = Regex.Replace(lang, "\\.dll\\s*\\=.*$", "");
+                                    OUTPUT_Message(this, commonLib, "     [" + lang + "]", false);
+                                    if (lang.Length != 2 && lang.Length != 3) lang = "";
+                                    OUTPUT_Message(this, commonLib, "  * Lang = [" + lang + "]", false);
                                 }
                             }
                         }
@@ -1048,22 +1048,22 @@ namespace Projet
                 {
                     if (iis != 0) lflavor = "PRO"; else lflavor = "HOME";
                 }
-                if (serial == "") serial = "EN";
+                if (lang == "") lang = "EN";
 
-                if (serial.ToLower() == "fra") serial = "FR";
-                else if (serial.ToLower() == "ara") serial = "AR";
-                else if (serial.ToLower() == "cht") serial = "CHT";
-                else if (serial.ToLower() == "chs") serial = "CHS";
-                else if (serial.ToLower() == "deu") serial = "DE";
-                else if (serial.ToLower() == "enu") serial = "EN";
-                else if (serial.ToLower() == "esn" || serial.ToLower() == "esp") serial = "ES";
-                else if (serial.ToLower() == "heb") serial = "HE";
-                else if (serial.ToLower() == "ita") serial = "IT";
-                else if (serial.ToLower() == "jpn") serial = "JA";
-                else if (serial.ToLower() == "kor") serial = "KO";
+                if (lang.ToLower() == "fra") lang = "FR";
+                else if (lang.ToLower() == "ara") lang = "AR";
+                else if (lang.ToLower() == "cht") lang = "CHT";
+                else if (lang.ToLower() == "chs") lang = "CHS";
+                else if (lang.ToLower() == "deu") lang = "DE";
+                else if (lang.ToLower() == "enu") lang = "EN";
+                else if (lang.ToLower() == "esn" || lang.ToLower() == "esp") lang = "ES";
+                else if (lang.ToLower() == "heb") lang = "HE";
+                else if (lang.ToLower() == "ita") lang = "IT";
+                else if (lang.ToLower() == "jpn") lang = "JA";
+                else if (lang.ToLower() == "kor") lang = "KO";
 
                 sflavor = WindowsFlavor1 + "-" + lflavor;
-                sflavor = sflavor + "-" + serial;
+                sflavor = sflavor + "-" + lang;
                 if (xflavor != "") sflavor = sflavor + "-SP" + xflavor;
                 sflavor = Regex.Replace(sflavor, "\\-$", "");
 
@@ -1374,15 +1374,15 @@ namespace Projet
 // ------------------------------------------------------
                         Match foundMuixp;
                         foundMuixp = Regex.Match(s0.ToLower(), "sources_muixp");
-                        if (GET && foundMuixp.Success && s0.ToLower() != "sources_muixp.all.7z" && serial != "EN") GET = false;
+                        if (GET && foundMuixp.Success && s0.ToLower() != "sources_muixp.all.7z" && lang != "EN") GET = false;
 // ------------------------------------------------------
                         Match foundGimp;
                         foundGimp = Regex.Match(s0.ToLower(), "sources_gimp");
-                        if (GET && foundGimp.Success) if (serial == "AR" || serial == "CHS" || serial == "CHT" || serial == "HE" || serial == "JA" || serial == "KO") GET = false;
+                        if (GET && foundGimp.Success) if (lang == "AR" || lang == "CHS" || lang == "CHT" || lang == "HE" || lang == "JA" || lang == "KO") GET = false;
 // ------------------------------------------------------
                         Match foundPatchs;
                         foundPatchs = Regex.Match(s0.ToLower(), "sources_patchs");
-                        if (GET && foundPatchs.Success && s0.ToLower() != "sources_patchs.all.7z" && s0.ToLower() != "sources_patchs." + serial.ToLower() + ".7z") GET = false;
+                        if (GET && foundPatchs.Success && s0.ToLower() != "sources_patchs.all.7z" && s0.ToLower() != "sources_patchs." + lang.ToLower() + ".7z") GET = false;
 // ------------------------------------------------------
                         Match foundMd5;
                         foundMd5 = Regex.Match(s0.ToLower(), "\\.md5$");
@@ -1664,50 +1664,50 @@ namespace Projet
             if (WindowsFlavor1 == "XP")
             {
                 KB = KB + "windowsxp-kb835935-sp2-";
-                if (serial == "EN") KB = KB + "enu";
-                else if (serial == "FR") KB = KB + "fra";
-                else if (serial == "SP") KB = KB + "esn";
-                else if (serial == "IT") KB = KB + "ita";
-                else if (serial == "AR") KB = KB + "ara";
-                else if (serial == "CHS") KB = KB + "chs";
-                else if (serial == "CHT") KB = KB + "cht";
-                else if (serial == "DE") KB = KB + "deu";
-                else if (serial == "ES") KB = KB + "esn";
-                else if (serial == "HE") KB = KB + "heb";
-                else if (serial == "JA") KB = KB + "jpn";
-                else if (serial == "KO") KB = KB + "kor";
+                if (lang == "EN") KB = KB + "enu";
+                else if (lang == "FR") KB = KB + "fra";
+                else if (lang == "SP") KB = KB + "esn";
+                else if (lang == "IT") KB = KB + "ita";
+                else if (lang == "AR") KB = KB + "ara";
+                else if (lang == "CHS") KB = KB + "chs";
+                else if (lang == "CHT") KB = KB + "cht";
+                else if (lang == "DE") KB = KB + "deu";
+                else if (lang == "ES") KB = KB + "esn";
+                else if (lang == "HE") KB = KB + "heb";
+                else if (lang == "JA") KB = KB + "jpn";
+                else if (lang == "KO") KB = KB + "kor";
             }
             else if (WindowsFlavor1 == "2K")
             {
                 KB = KB + "w2ksp4_";
-                if (serial == "EN") KB = KB + "en";
-                else if (serial == "FR") KB = KB + "fr";
-                else if (serial == "SP") KB = KB + "sp";
-                else if (serial == "IT") KB = KB + "it";
-                else if (serial == "AR") KB = KB + "ar";
-                else if (serial == "CHS") KB = KB + "cn";
-                else if (serial == "CHT") KB = KB + "tw";
-                else if (serial == "DE") KB = KB + "de";
-                else if (serial == "ES") KB = KB + "es";
-                else if (serial == "HE") KB = KB + "he";
-                else if (serial == "JA") KB = KB + "ja";
-                else if (serial == "KO") KB = KB + "ko";
+                if (lang == "EN") KB = KB + "en";
+                else if (lang == "FR") KB = KB + "fr";
+                else if (lang == "SP") KB = KB + "sp";
+                else if (lang == "IT") KB = KB + "it";
+                else if (lang == "AR") KB = KB + "ar";
+                else if (lang == "CHS") KB = KB + "cn";
+                else if (lang == "CHT") KB = KB + "tw";
+                else if (lang == "DE") KB = KB + "de";
+                else if (lang == "ES") KB = KB + "es";
+                else if (lang == "HE") KB = KB + "he";
+                else if (lang == "JA") KB = KB + "ja";
+                else if (lang == "KO") KB = KB + "ko";
             }
             else if (WindowsFlavor1 == "2K3")
             {
                 KB = KB + "WindowsServer2003-KB889101-SP1-x86-";
-                if (serial == "EN") KB = KB + "enu";
-                else if (serial == "FR") KB = KB + "fra";
-                else if (serial == "SP") KB = KB + "esn";
-                else if (serial == "IT") KB = KB + "ita";
-                else if (serial == "AR") KB = KB + "ara";
-                else if (serial == "CHS") KB = KB + "chs";
-                else if (serial == "CHT") KB = KB + "cht";
-                else if (serial == "DE") KB = KB + "deu";
-                else if (serial == "ES") KB = KB + "esn";
-                else if (serial == "HE") KB = KB + "heb";
-                else if (serial == "JA") KB = KB + "jpn";
-                else if (serial == "KO") KB = KB + "kor";
+                if (lang == "EN") KB = KB + "enu";
+                else if (lang == "FR") KB = KB + "fra";
+                else if (lang == "SP") KB = KB + "esn";
+                else if (lang == "IT") KB = KB + "ita";
+                else if (lang == "AR") KB = KB + "ara";
+                else if (lang == "CHS") KB = KB + "chs";
+                else if (lang == "CHT") KB = KB + "cht";
+                else if (lang == "DE") KB = KB + "deu";
+                else if (lang == "ES") KB = KB + "esn";
+                else if (lang == "HE") KB = KB + "heb";
+                else if (lang == "JA") KB = KB + "jpn";
+                else if (lang == "KO") KB = KB + "kor";
             }
             KB = KB + ".exe";
             if (WindowsFlavor1 == "XP" && xflavor == "2" || WindowsFlavor1 == "2K" && xflavor == "4") OUTPUT_Message(this, commonLib, "  * No need to apply any SP.", false);
@@ -2082,7 +2082,7 @@ namespace Projet
 
             OUTPUT_Message(this, commonLib, "    * Populating $win_nt$.~bt", false);
             string kdcom = "kdcom.dll";
-            string Produce12 = "" + WindowsFlavor1 + "-" + lflavor + "-" + serial + "-SP2" + ".7z";
+            string Produce12 = "" + WindowsFlavor1 + "-" + lflavor + "-" + lang + "-SP2" + ".7z";
             string spraw = "";
             string kdcomraw = "";
             OUTPUT_Message(this, commonLib, "  * Get BTFile???.7z ... do we have it ?", false);
@@ -2292,7 +2292,7 @@ namespace Projet
                 System.IO.File.Delete(commonLib.GHash("OUTDIR") + "\\" + spraw + ".md5");
             }
 
-            string L0E0D0F0 = "" + commonLib.GHash("OUTDIR") + "\\tmp\\" + WindowsFlavor1 + "-" + lflavor + "-" + serial + "-SP2";
+            string L0E0D0F0 = "" + commonLib.GHash("OUTDIR") + "\\tmp\\" + WindowsFlavor1 + "-" + lflavor + "-" + lang + "-SP2";
             process.EnableRaisingEvents = false;
             process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden; process.StartInfo.FileName = "cmd.exe";
             Command = "xcopy \"" + L0E0D0F0 + "\\*\" \"" + commonLib.GHash("OUTDIR") + "\\$win_nt$.~bt\\.\" /e /y";
