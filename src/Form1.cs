@@ -31,7 +31,7 @@ namespace Projet
             Quit_Button.Enabled = false;
             AKAa_label.Visible = false;
             AKAa_label.Enabled = false;
-            AKAPassword_textbox.Visible = false;
+            AKASerial_textbox.Visible = false;
             AKAb_button.Visible = false;
             AKAb_button.Enabled = false;
             Burn_Ato_button.Visible = false;
@@ -137,7 +137,7 @@ namespace Projet
             HKLM = HKLM.OpenSubKey(@"SOFTWARE\PELNOTOR\DVD Generator", true);
             HKLM.SetValue(@"Latest_Output_Directory", output_textbox.Text);
             HKLM.SetValue(@"Latest_XP_Source", i386_textbox.Text);
-            HKLM.SetValue(@"Latest_XP_Serial", AKAPassword_textbox.Text);
+            HKLM.SetValue(@"Latest_XP_Serial", AKASerial_textbox.Text);
             HKLM.SetValue(@"Advanced", Advanced_Checkbox.Checked ? "1" : "0");
             HKLM.SetValue(@"nLited", nLited_Checkbox.Checked ? "1" : "0");
             HKLM.SetValue(@"NoSpaceCheck", NoSpaceCheck_Checkbox.Checked ? "1" : "0");
@@ -293,7 +293,7 @@ namespace Projet
                 Quit_Button.Enabled = true;
                 AKAa_label.Visible = true;
                 AKAa_label.Enabled = true;
-                AKAPassword_textbox.Visible = true;
+                AKASerial_textbox.Visible = true;
                 AKAb_button.Visible = true;
                 AKAb_button.Enabled = true;
                 Burn_Ato_button.Visible = false;
@@ -494,7 +494,7 @@ namespace Projet
                             Quit_Button.Enabled = true;
                             AKAa_label.Visible = true;
                             AKAa_label.Enabled = true;
-                            AKAPassword_textbox.Visible = true;
+                            AKASerial_textbox.Visible = true;
                             AKAb_button.Visible = true;
                             AKAb_button.Enabled = true;
                             Burn_Ato_button.Visible = false;
@@ -650,7 +650,7 @@ namespace Projet
                     Quit_Button.Enabled = true;
                     AKAa_label.Visible = true;
                     AKAa_label.Enabled = true;
-                    AKAPassword_textbox.Visible = true;
+                    AKASerial_textbox.Visible = true;
                     AKAb_button.Visible = true;
                     AKAb_button.Enabled = true;
                     Burn_Ato_button.Visible = false;
@@ -731,7 +731,7 @@ namespace Projet
                 Quit_Button.Enabled = true;
                 AKAa_label.Visible = true;
                 AKAa_label.Enabled = true;
-                AKAPassword_textbox.Visible = true;
+                AKASerial_textbox.Visible = true;
                 AKAb_button.Visible = true;
                 AKAb_button.Enabled = true;
                 Burn_Ato_button.Visible = false;
@@ -854,7 +854,7 @@ namespace Projet
                     Quit_Button.Enabled = true;
                     AKAa_label.Visible = true;
                     AKAa_label.Enabled = true;
-                    AKAPassword_textbox.Visible = true;
+                    AKASerial_textbox.Visible = true;
                     AKAb_button.Visible = true;
                     AKAb_button.Enabled = true;
                     Burn_Ato_button.Visible = false;
@@ -1073,7 +1073,7 @@ namespace Projet
                     Quit_Button.Enabled = true;
                     AKAa_label.Visible = true;
                     AKAa_label.Enabled = true;
-                    AKAPassword_textbox.Visible = true;
+                    AKASerial_textbox.Visible = true;
                     AKAb_button.Visible = true;
                     AKAb_button.Enabled = true;
                     Burn_Ato_button.Visible = false;
@@ -1230,7 +1230,7 @@ namespace Projet
                 Quit_Button.Enabled = true;
                 AKAa_label.Visible = true;
                 AKAa_label.Enabled = true;
-                AKAPassword_textbox.Visible = true;
+                AKASerial_textbox.Visible = true;
                 AKAb_button.Visible = true;
                 AKAb_button.Enabled = true;
                 Burn_Ato_button.Visible = false;
@@ -1771,7 +1771,7 @@ namespace Projet
                     Quit_Button.Enabled = true;
                     AKAa_label.Visible = true;
                     AKAa_label.Enabled = true;
-                    AKAPassword_textbox.Visible = true;
+                    AKASerial_textbox.Visible = true;
                     AKAb_button.Visible = true;
                     AKAb_button.Enabled = true;
                     Burn_Ato_button.Visible = false;
@@ -2145,7 +2145,7 @@ namespace Projet
                 Quit_Button.Enabled = true;
                 AKAa_label.Visible = true;
                 AKAa_label.Enabled = true;
-                AKAPassword_textbox.Visible = true;
+                AKASerial_textbox.Visible = true;
                 AKAb_button.Visible = true;
                 AKAb_button.Enabled = true;
                 Burn_Ato_button.Visible = false;
@@ -2498,11 +2498,11 @@ namespace Projet
             Cursor.Current = Cursors.WaitCursor;
             if (System.IO.File.Exists(commonLib.GHash("OUTDIR") + "\\serial.txt")) System.IO.File.Delete(commonLib.GHash("OUTDIR") + "\\serial.txt");
             Match foundWarez;
-            foundWarez = Regex.Match(AKAPassword_textbox.Text, "4. Enter");
+            foundWarez = Regex.Match(AKASerial_textbox.Text, "4. Enter");
             if (!foundWarez.Success)
             {
                 sw = System.IO.File.AppendText(commonLib.GHash("OUTDIR") + "\\serial.txt");
-                sw.WriteLine(AKAPassword_textbox.Text);
+                sw.WriteLine(AKASerial_textbox.Text);
                 sw.Close();
             }
 
@@ -2687,7 +2687,7 @@ namespace Projet
             Microsoft.Win32.RegistryKey HKLM = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\PELNOTOR\DVD Generator");
             if (HKLM.GetValue(@"Latest_Output_Directory") != null) output_textbox.Text = Convert.ToString(HKLM.GetValue(@"Latest_Output_Directory"));
             if (HKLM.GetValue(@"Latest_XP_Source") != null) i386_textbox.Text = Convert.ToString(HKLM.GetValue(@"Latest_XP_Source"));
-            if (HKLM.GetValue(@"Latest_XP_Serial") != null) AKAPassword_textbox.Text = Convert.ToString(HKLM.GetValue(@"Latest_XP_Serial"));
+            if (HKLM.GetValue(@"Latest_XP_Serial") != null) AKASerial_textbox.Text = Convert.ToString(HKLM.GetValue(@"Latest_XP_Serial"));
             Advanced_Checkbox.Checked = Convert.ToString(HKLM.GetValue(@"Advanced")) == "1";
             nLited_Checkbox.Checked = Convert.ToString(HKLM.GetValue(@"nLited")) == "1";
             NoSpaceCheck_Checkbox.Checked = Convert.ToString(HKLM.GetValue(@"NoSpaceCheck")) == "1";

@@ -20,7 +20,7 @@ namespace Projet.Tests
             File.WriteAllText(Path.Combine(output, "stray.txt"), "stray");
             Directory.CreateDirectory(Path.Combine(output, "tmp"));
             var run = new Running();
-            run.Run(output, Sample, () => run.Get<TextBox>("AKAPassword_textbox").Text = "SERIAL-12345");
+            run.Run(output, Sample, () => run.Get<TextBox>("AKASerial_textbox").Text = "SERIAL-12345");
             Running.WaitFor(() => run.Output().Contains("ALL DONE"), 1200, "ALL DONE");
             Running.WaitFor(() => run.On(() => run.Get<Button>("Quit_Button").Enabled), 30, "Quit enabled");
 

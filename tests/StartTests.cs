@@ -26,7 +26,7 @@ namespace Projet.Tests
 
             Assert.Equal("/data/out", run.On(() => run.Get<TextBox>("output_textbox").Text));
             Assert.Equal("/data/xp", run.On(() => run.Get<TextBox>("i386_textbox").Text));
-            Assert.Equal("AAAAA-BBBBB", run.On(() => run.Get<TextBox>("AKAPassword_textbox").Text));
+            Assert.Equal("AAAAA-BBBBB", run.On(() => run.Get<TextBox>("AKASerial_textbox").Text));
             Assert.True(run.On(() => run.Get<CheckBox>("Advanced_Checkbox").Checked));
             Assert.False(run.On(() => run.Get<CheckBox>("nLited_Checkbox").Checked));
             Assert.True(run.On(() => run.Get<CheckBox>("NoSpaceCheck_Checkbox").Checked));
