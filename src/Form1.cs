@@ -148,28 +148,28 @@ namespace Projet
 
             HKLM = Microsoft.Win32.Registry.LocalMachine;
             HKLM = HKLM.OpenSubKey(@"SOFTWARE");
-            bool b = false;
+            bool foundPelnotor = false;
             foreach (string subKeyName in HKLM.GetSubKeyNames())
             {
-                if (subKeyName.ToUpper() == "PELNOTOR") b = true;
+                if (subKeyName.ToUpper() == "PELNOTOR") foundPelnotor = true;
             }
-            if (b)
+            if (foundPelnotor)
             {
-                bool c = false;
+                bool foundInstaller = false;
                 HKLM = HKLM.OpenSubKey(@"PELNOTOR");
                 foreach (string subKeyName in HKLM.GetSubKeyNames())
                 {
-                    if (subKeyName.ToUpper() == "INSTALLER") c = true;
+                    if (subKeyName.ToUpper() == "INSTALLER") foundInstaller = true;
                 }
-                if (c)
+                if (foundInstaller)
                 {
-                    bool d = false;
+                    bool foundProxy = false;
                     HKLM = HKLM.OpenSubKey(@"INSTALLER");
                     foreach (string subKeyName in HKLM.GetSubKeyNames())
                     {
-                        if (subKeyName.ToUpper() == "PROXY") d = true;
+                        if (subKeyName.ToUpper() == "PROXY") foundProxy = true;
                     }
-                    if (d)
+                    if (foundProxy)
                     {
                         string[] names = new string[] { "Passwd", "Port", "Server", "User" };
                         HKLM = HKLM.OpenSubKey(@"PROXY");
@@ -585,8 +585,8 @@ namespace Projet
                     commonLib.SHash("Proxy_User", seper[1]);
                 }
             }
-            bool test = false;
-            while (!test)
+            bool connected = false;
+            while (!connected)
             {
                 OUTPUT_Message(this, commonLib, "  * Trying to get http://downloads.example/RELEASE/winnt.sif", false);
                 string sif = "";
@@ -642,7 +642,7 @@ namespace Projet
                 {
                     OUTPUT_Message(this, commonLib, "  * Got winnt.sif.", false);
                     OUTPUT_Message(this, commonLib, "  * Connection to internet is OK.", true);
-                    test = true;
+                    connected = true;
                 }
                 else
                 {
@@ -932,7 +932,7 @@ namespace Projet
             Cursor.Current = Cursors.WaitCursor;
             long txtsetupSif_size;
             int iis = 0;
-            string WindowsFlavor1;
+            string WindowsFlavor;
             string xflavor;
             string sflavor;
             string lflavor;
@@ -940,7 +940,7 @@ namespace Projet
             Match found;
             lang = "";
             txtsetupSif_size = 0;
-            WindowsFlavor1 = "";
+            WindowsFlavor = "";
             xflavor = "";
             sflavor = "";
             lflavor = "";
@@ -990,13 +990,13 @@ namespace Projet
                         if (wks_id.Success)
                         {
                             found = Regex.Match(readingLine, "2000");
-                            if (found.Success) { WindowsFlavor1 = "2K"; lflavor = "WKS"; }
+                            if (found.Success) { WindowsFlavor = "2K"; lflavor = "WKS"; }
                             found = Regex.Match(readingLine, "2003");
-                            if (found.Success) { WindowsFlavor1 = "2K3"; lflavor = "WKS"; }
+                            if (found.Success) { WindowsFlavor = "2K3"; lflavor = "WKS"; }
                             found = Regex.Match(readingLine, "xp");
                             if (found.Success)
                             {
-                                WindowsFlavor1 = "XP";
+                                WindowsFlavor = "XP";
                                 Match profe;
                                 profe = Regex.Match(readingLine, "profe");
                                 if (profe.Success) lflavor = "PRO";
@@ -1015,9 +1015,9 @@ namespace Projet
                             if (srv_id.Success)
                             {
                                 found = Regex.Match(readingLine, "2000");
-                                if (found.Success) WindowsFlavor1 = "2K";
+                                if (found.Success) WindowsFlavor = "2K";
                                 found = Regex.Match(readingLine, "2003");
-                                if (found.Success) WindowsFlavor1 = "2003";
+                                if (found.Success) WindowsFlavor = "2003";
                                 found = Regex.Match(readingLine, "advanced");
                                 if (found.Success) lflavor = "ADVSRV";
                                 found = Regex.Match(readingLine, "enterprise");
@@ -1044,7 +1044,7 @@ namespace Projet
                 }
                 filePointer.Close();
 
-                if (WindowsFlavor1 == "XP" && lflavor == "")
+                if (WindowsFlavor == "XP" && lflavor == "")
                 {
                     if (iis != 0) lflavor = "PRO"; else lflavor = "HOME";
                 }
@@ -1062,12 +1062,12 @@ namespace Projet
                 else if (lang.ToLower() == "jpn") lang = "JA";
                 else if (lang.ToLower() == "kor") lang = "KO";
 
-                sflavor = WindowsFlavor1 + "-" + lflavor;
+                sflavor = WindowsFlavor + "-" + lflavor;
                 sflavor = sflavor + "-" + lang;
                 if (xflavor != "") sflavor = sflavor + "-SP" + xflavor;
                 sflavor = Regex.Replace(sflavor, "\\-$", "");
 
-                if (WindowsFlavor1.ToLower() != "xp")
+                if (WindowsFlavor.ToLower() != "xp")
                 {
                     Run_Button.Enabled = true;
                     Quit_Button.Enabled = true;
@@ -1661,7 +1661,7 @@ namespace Projet
             OUTPUT_Message(this, commonLib, "  * Applying latest available SP", true);
             string KB = "";
             string spx = "";
-            if (WindowsFlavor1 == "XP")
+            if (WindowsFlavor == "XP")
             {
                 KB = KB + "windowsxp-kb835935-sp2-";
                 if (lang == "EN") KB = KB + "enu";
@@ -1677,7 +1677,7 @@ namespace Projet
                 else if (lang == "JA") KB = KB + "jpn";
                 else if (lang == "KO") KB = KB + "kor";
             }
-            else if (WindowsFlavor1 == "2K")
+            else if (WindowsFlavor == "2K")
             {
                 KB = KB + "w2ksp4_";
                 if (lang == "EN") KB = KB + "en";
@@ -1693,7 +1693,7 @@ namespace Projet
                 else if (lang == "JA") KB = KB + "ja";
                 else if (lang == "KO") KB = KB + "ko";
             }
-            else if (WindowsFlavor1 == "2K3")
+            else if (WindowsFlavor == "2K3")
             {
                 KB = KB + "WindowsServer2003-KB889101-SP1-x86-";
                 if (lang == "EN") KB = KB + "enu";
@@ -1710,7 +1710,7 @@ namespace Projet
                 else if (lang == "KO") KB = KB + "kor";
             }
             KB = KB + ".exe";
-            if (WindowsFlavor1 == "XP" && xflavor == "2" || WindowsFlavor1 == "2K" && xflavor == "4") OUTPUT_Message(this, commonLib, "  * No need to apply any SP.", false);
+            if (WindowsFlavor == "XP" && xflavor == "2" || WindowsFlavor == "2K" && xflavor == "4") OUTPUT_Message(this, commonLib, "  * No need to apply any SP.", false);
             else
             {
                 OUTPUT_Message(this, commonLib, "  * Get [" + KB + "] ... do we have it ?", false);
@@ -1879,17 +1879,17 @@ namespace Projet
                     OUTPUT_Message(this, commonLib, "      * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
                     SLEEP(25, true);
 
-                    bool proko = false;
-                    int proko2 = 0;
-                    while (proko == false)
+                    bool fin3 = false;
+                    int th3 = 0;
+                    while (fin3 == false)
                     {
                         Process[] fg = Process.GetProcessesByName("7z");
                         if (fg.Length > 0)
                         {
                             SLEEP(10, true);
-                            if ((proko2 = proko2 + 1) == 1800) proko = true;
+                            if ((th3 = th3 + 1) == 1800) fin3 = true;
                         }
-                        else proko = true;
+                        else fin3 = true;
                     }
 
                     if (!KeepSources_Checkbox.Checked)
@@ -1915,17 +1915,17 @@ namespace Projet
                         OUTPUT_Message(this, commonLib, "      * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
                         SLEEP(25, true);
 
-                        bool proko3 = false;
-                        int proko4 = 0;
-                        while (proko3 == false)
+                        bool fin4 = false;
+                        int th4 = 0;
+                        while (fin4 == false)
                         {
                             Process[] fg = Process.GetProcessesByName("xcopy");
                             if (fg.Length > 0)
                             {
                                 SLEEP(10, true);
-                                if ((proko4 = proko4 + 1) == 1800) proko3 = true;
+                                if ((th4 = th4 + 1) == 1800) fin4 = true;
                             }
-                            else proko3 = true;
+                            else fin4 = true;
                         }
                     }
 
@@ -2035,17 +2035,17 @@ namespace Projet
                                     + commonLib.GHash("OUTDIR") + "\\i386\\.\" /y";
                                     OUTPUT_Message(this, commonLib, "          * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
                                     SLEEP(25, true);
-                                    bool proko3 = false;
-                                    int proko4 = 0;
-                                    while (proko3 == false)
+                                    bool fin4 = false;
+                                    int th4 = 0;
+                                    while (fin4 == false)
                                     {
                                         Process[] fg = Process.GetProcessesByName("xcopy");
                                         if (fg.Length > 0)
                                         {
                                             SLEEP(10, true);
-                                            if ((proko4 = proko4 + 1) == 1800) proko3 = true;
+                                            if ((th4 = th4 + 1) == 1800) fin4 = true;
                                         }
-                                        else proko3 = true;
+                                        else fin4 = true;
                                     }
                                 }
                                 else OUTPUT_Message(this, commonLib, "        * Not out flavor", false);
@@ -2082,7 +2082,7 @@ namespace Projet
 
             OUTPUT_Message(this, commonLib, "    * Populating $win_nt$.~bt", false);
             string kdcom = "kdcom.dll";
-            string Produce12 = "" + WindowsFlavor1 + "-" + lflavor + "-" + lang + "-SP2" + ".7z";
+            string btFile = "" + WindowsFlavor + "-" + lflavor + "-" + lang + "-SP2" + ".7z";
             string spraw = "";
             string kdcomraw = "";
             OUTPUT_Message(this, commonLib, "  * Get BTFile???.7z ... do we have it ?", false);
@@ -2233,9 +2233,9 @@ namespace Projet
                     s4 = Regex.Replace(s4, "^.*a href=\"", "");
                     s4 = Regex.Replace(s4, "\".*$", "");
                     OUTPUT_Message(this, commonLib, "    * [" + s4 + "]", false);
-                    if (s4.ToLower() == Produce12.ToLower())
+                    if (s4.ToLower() == btFile.ToLower())
                     {
-                        OUTPUT_Message(this, commonLib, "    * Yes! Found [" + Produce12 + "]->[" + s4 + "]", false);
+                        OUTPUT_Message(this, commonLib, "    * Yes! Found [" + btFile + "]->[" + s4 + "]", false);
                         KBfound1 = true;
                         spraw = s4;
                     }
@@ -2249,14 +2249,14 @@ namespace Projet
             }
             if (KBfound1 == true && KBfound2 != false)
             {
-                OUTPUT_Message(this, commonLib, "  * Getting [" + Produce12 + "] to [" + commonLib.GHash("OUTDIR") + "]", false);
-                DownloadFile(this, commonLib, "http://downloads.example/RELEASE/BT/" + Produce12, commonLib.GHash("OUTDIR"), Produce12);
+                OUTPUT_Message(this, commonLib, "  * Getting [" + btFile + "] to [" + commonLib.GHash("OUTDIR") + "]", false);
+                DownloadFile(this, commonLib, "http://downloads.example/RELEASE/BT/" + btFile, commonLib.GHash("OUTDIR"), btFile);
                 OUTPUT_Message(this, commonLib, "  * Getting [" + kdcom + "] to [" + commonLib.GHash("OUTDIR") + "]", false);
                 DownloadFile(this, commonLib, "http://downloads.example/RELEASE/BT/" + kdcom, commonLib.GHash("OUTDIR"), kdcom);
             }
             else
             {
-                OUTPUT_Message(this, commonLib, "  * ! Did not find " + Produce12 + " or/and " + kdcom + ". Can't proceed.", true);
+                OUTPUT_Message(this, commonLib, "  * ! Did not find " + btFile + " or/and " + kdcom + ". Can't proceed.", true);
                 OUTPUT_Message(this, commonLib);
             }
             OUTPUT_Message(this, commonLib, "  * Uncompress [" + spraw + "]", false);
@@ -2266,22 +2266,22 @@ namespace Projet
             OUTPUT_Message(this, commonLib, "    * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
             SLEEP(25, true);
 
-            bool proko5 = false;
-            int proko6 = 0;
-            double tmKR = 0;
-            while (proko5 == false)
+            bool fin5 = false;
+            int th5 = 0;
+            double tm5 = 0;
+            while (fin5 == false)
             {
                 Process[] fg = Process.GetProcessesByName("7zG");
                 if (fg.Length > 0)
                 {
-                    if (tmKR / 20 == (int)(tmKR / 20) && tmKR != 0) OUTPUT_Message(this, commonLib, "", true);
-                    if (tmKR == 0) OUTPUT_Message(this, commonLib, "", true);
+                    if (tm5 / 20 == (int)(tm5 / 20) && tm5 != 0) OUTPUT_Message(this, commonLib, "", true);
+                    if (tm5 == 0) OUTPUT_Message(this, commonLib, "", true);
                     OUTPUT_Message(this, commonLib, "~ ", true);
                     SLEEP(10, true);
-                    if ((proko6 = proko6 + 1) == 1800) proko5 = true;
-                    tmKR = tmKR + 1;
+                    if ((th5 = th5 + 1) == 1800) fin5 = true;
+                    tm5 = tm5 + 1;
                 }
-                else proko5 = true;
+                else fin5 = true;
             }
 
             OUTPUT_Message(this, commonLib, "  * Remove [" + spraw + "]", false);
@@ -2292,14 +2292,14 @@ namespace Projet
                 System.IO.File.Delete(commonLib.GHash("OUTDIR") + "\\" + spraw + ".md5");
             }
 
-            string L0E0D0F0 = "" + commonLib.GHash("OUTDIR") + "\\tmp\\" + WindowsFlavor1 + "-" + lflavor + "-" + lang + "-SP2";
+            string btFolder = "" + commonLib.GHash("OUTDIR") + "\\tmp\\" + WindowsFlavor + "-" + lflavor + "-" + lang + "-SP2";
             process.EnableRaisingEvents = false;
             process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden; process.StartInfo.FileName = "cmd.exe";
-            Command = "xcopy \"" + L0E0D0F0 + "\\*\" \"" + commonLib.GHash("OUTDIR") + "\\$win_nt$.~bt\\.\" /e /y";
+            Command = "xcopy \"" + btFolder + "\\*\" \"" + commonLib.GHash("OUTDIR") + "\\$win_nt$.~bt\\.\" /e /y";
             OUTPUT_Message(this, commonLib, "    * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
             process.WaitForExit();
 
-            if (WindowsFlavor1 == "2K")
+            if (WindowsFlavor == "2K")
             {
                 process.EnableRaisingEvents = false;
                 process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden; process.StartInfo.FileName = "cmd.exe";
@@ -2357,17 +2357,17 @@ namespace Projet
                         "\\$win_nt$.~ls\\i386\\" + f.Name + "\\.\" /e /y";
                         OUTPUT_Message(this, commonLib, "    * [" + Command + "]", false); process.StartInfo.Arguments = "/c " + Command; process.Start();
                         SLEEP(25, true);
-                        bool proko3 = false;
-                        int proko4 = 0;
-                        while (proko3 == false)
+                        bool fin4 = false;
+                        int th4 = 0;
+                        while (fin4 == false)
                         {
                             Process[] fg = Process.GetProcessesByName("xcopy");
                             if (fg.Length > 0)
                             {
                                 SLEEP(10, true);
-                                if ((proko4 = proko4 + 1) == 1800) proko3 = true;
+                                if ((th4 = th4 + 1) == 1800) fin4 = true;
                             }
-                            else proko3 = true;
+                            else fin4 = true;
                         }
                     }
                 }
@@ -2382,7 +2382,7 @@ namespace Projet
             sw.WriteLine("Timeout=5");
             sw.WriteLine("Default=C:\\$WIN_NT$.~BT\\BOOTSECT.DAT");
             sw.WriteLine("[Operating Systems]");
-            sw.WriteLine("C:\\$WIN_NT$.~BT\\BOOTSECT.DAT=\"Microsoft Windows " + WindowsFlavor1 + " " + lflavor + " Setup\"");
+            sw.WriteLine("C:\\$WIN_NT$.~BT\\BOOTSECT.DAT=\"Microsoft Windows " + WindowsFlavor + " " + lflavor + " Setup\"");
             sw.Close();
 
             OUTPUT_Message(this, commonLib, "  * Adding hpt3xx.sy_ from ~ls to ~bt (buggy)", false);
@@ -2497,9 +2497,9 @@ namespace Projet
             OUTPUT_Message(this, commonLib, "* Keeping Windows Serial for further use", true);
             Cursor.Current = Cursors.WaitCursor;
             if (System.IO.File.Exists(commonLib.GHash("OUTDIR") + "\\serial.txt")) System.IO.File.Delete(commonLib.GHash("OUTDIR") + "\\serial.txt");
-            Match foundWarez;
-            foundWarez = Regex.Match(AKASerial_textbox.Text, "4. Enter");
-            if (!foundWarez.Success)
+            Match foundPrompt;
+            foundPrompt = Regex.Match(AKASerial_textbox.Text, "4. Enter");
+            if (!foundPrompt.Success)
             {
                 sw = System.IO.File.AppendText(commonLib.GHash("OUTDIR") + "\\serial.txt");
                 sw.WriteLine(AKASerial_textbox.Text);
