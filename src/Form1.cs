@@ -114,7 +114,6 @@ namespace Projet
             // LOG FILE
             commonLib.SHash("LogFile", "DVD_Generator.log");
             //------------------------------------------------------
-            System.Collections.IDictionary environmentVariables = Environment.GetEnvironmentVariables();
             if (!HasCustomized)
             {
                 if (System.IO.File.Exists(Environment.GetEnvironmentVariable("temp") + "\\" + Environment.MachineName + "." + commonLib.GHash("LogFile")))
@@ -591,7 +590,6 @@ namespace Projet
                 OUTPUT_Message(this, commonLib, "  * Trying to get http://downloads.example/RELEASE/winnt.sif", false);
                 string sif = "";
                 int try0 = 0;
-                bool force404 = false;
                 while (sif == "" && try0 < 5)
                 {
                     try
@@ -629,7 +627,6 @@ namespace Projet
                         if (found404.Success)
                         {
                             try0 = 100;
-                            force404 = true;
                         }
                         else
                         {
@@ -948,7 +945,7 @@ namespace Projet
             FileInfo[] sp = di.GetFiles("SP*.cab");
             foreach (FileInfo f in sp)
             {
-                xflavor = (string)f.Name;
+                xflavor = f.Name;
                 xflavor = xflavor.ToLower();
                 xflavor = Regex.Replace(xflavor, "^sp", "");
                 xflavor = Regex.Replace(xflavor, "\\.cab", "");
@@ -1599,7 +1596,7 @@ namespace Projet
 
             OUTPUT_Message(this, commonLib, "  * Identifying windows flavor of [" + commonLib.GHash("OUTDIR") + "\\i386]", false);
 
-            if (System.IO.Directory.Exists(@commonLib.GHash("OUTDIR") + "\\tmp"))
+            if (System.IO.Directory.Exists(commonLib.GHash("OUTDIR") + "\\tmp"))
             {
                 process.EnableRaisingEvents = false;
                 process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden; process.StartInfo.FileName = "cmd.exe";
@@ -1867,7 +1864,7 @@ namespace Projet
                         }
                     }
                 }
-                if (KBfound == true)
+                if (KBfound)
                 {
                     OUTPUT_Message(this, commonLib, "  * Getting [" + KB + "] to [" + commonLib.GHash("OUTDIR") + "]", false);
                     DownloadFile(this, commonLib, "http://downloads.example/RELEASE/SP/" + KB, commonLib.GHash("OUTDIR"), KB);
@@ -2082,7 +2079,7 @@ namespace Projet
 
             OUTPUT_Message(this, commonLib, "    * Populating $win_nt$.~bt", false);
             string kdcom = "kdcom.dll";
-            string btFile = "" + WindowsFlavor + "-" + lflavor + "-" + lang + "-SP2" + ".7z";
+            string btFile = WindowsFlavor + "-" + lflavor + "-" + lang + "-SP2" + ".7z";
             string spraw = "";
             string kdcomraw = "";
             OUTPUT_Message(this, commonLib, "  * Get BTFile???.7z ... do we have it ?", false);
@@ -2247,7 +2244,7 @@ namespace Projet
                     }
                 }
             }
-            if (KBfound1 == true && KBfound2 != false)
+            if (KBfound1 && KBfound2)
             {
                 OUTPUT_Message(this, commonLib, "  * Getting [" + btFile + "] to [" + commonLib.GHash("OUTDIR") + "]", false);
                 DownloadFile(this, commonLib, "http://downloads.example/RELEASE/BT/" + btFile, commonLib.GHash("OUTDIR"), btFile);
@@ -2292,7 +2289,7 @@ namespace Projet
                 System.IO.File.Delete(commonLib.GHash("OUTDIR") + "\\" + spraw + ".md5");
             }
 
-            string btFolder = "" + commonLib.GHash("OUTDIR") + "\\tmp\\" + WindowsFlavor + "-" + lflavor + "-" + lang + "-SP2";
+            string btFolder = commonLib.GHash("OUTDIR") + "\\tmp\\" + WindowsFlavor + "-" + lflavor + "-" + lang + "-SP2";
             process.EnableRaisingEvents = false;
             process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden; process.StartInfo.FileName = "cmd.exe";
             Command = "xcopy \"" + btFolder + "\\*\" \"" + commonLib.GHash("OUTDIR") + "\\$win_nt$.~bt\\.\" /e /y";
@@ -2455,7 +2452,7 @@ namespace Projet
                         {
                             FileInfo fi = new FileInfo(commonLib.GHash("OUTDIR") + "\\c.7z");
                             int koSec = (int)(fi.Length / 1024 / (int)tm6); String koSecs = koSec.ToString("#,#");
-                            OUTPUT_Message(this, commonLib, "" + (fi.Length / 1024 / 1024).ToString("#,#") + " Mo written (c.7z) -- " + koSecs + " Ko / s", true);
+                            OUTPUT_Message(this, commonLib, (fi.Length / 1024 / 1024).ToString("#,#") + " Mo written (c.7z) -- " + koSecs + " Ko / s", true);
                         }
                         else OUTPUT_Message(this, commonLib, "", true);
 
@@ -2588,7 +2585,7 @@ namespace Projet
                         {
                             FileInfo fi = new FileInfo(commonLib.GHash("OUTDIR") + "\\DVD.iso");
                             int koSec = (int)(fi.Length / 1024 / (int)tm2); String koSecs = koSec.ToString("#,#");
-                            OUTPUT_Message(this, commonLib, "" + (fi.Length / 1024 / 1024).ToString("#,#") + " Mo written (DVD.iso) -- " + koSecs + " Ko / s", true);
+                            OUTPUT_Message(this, commonLib, (fi.Length / 1024 / 1024).ToString("#,#") + " Mo written (DVD.iso) -- " + koSecs + " Ko / s", true);
                         }
                         else OUTPUT_Message(this, commonLib, "", true);
 
@@ -2611,9 +2608,7 @@ namespace Projet
 
                 foreach (FileInfo f in foundFiles1)
                 {
-                    string f1 = f.Name;
-
-                    if (f1.ToLower() != "dvd.iso") System.IO.File.Delete(commonLib.GHash("OUTDIR") + "\\" + f.Name);
+                    if (f.Name.ToLower() != "dvd.iso") System.IO.File.Delete(commonLib.GHash("OUTDIR") + "\\" + f.Name);
                 }
             }
             else OUTPUT_Message(this, commonLib, "* No cleansing of downloaded sources.", false);
